@@ -2,7 +2,6 @@ using UnityEngine;
 using Trollpants.CloudOnce;
 using Trollpants.CloudOnce.Internal.Providers;
 using Trollpants.CloudOnce.Leaderboards;
-using Trollpants.CloudOnce.Cloud;
 using Trollpants.CloudOnce.Internal;
 using SimpleJSON;
 

@@ -1,0 +1,93 @@
+// The scene layouts and prefabs of the game, as the engine's scene and prefab files would hold them:
+// only the few root objects and scripts; every scene reference inside them is a blank placeholder.
+using System;
+using UnityEngine;
+
+public static class Layouts
+{
+	// Build order: index 0 is the first scene.
+	public static void Register()
+	{
+		Application.RegisterLevel("GameLogo", () => controller<GameLogo>());
+		Application.RegisterLevel("GameTitle", () => controller<GameTitle>());
+		Application.RegisterLevel("GameRoom", build_room);
+		Application.RegisterLevel("GameRuns", build_runs);
+
+		panel<UIPanelMessageBox>("PanelMessageBox");
+		panel<UIPanelMoreGame>("PanelMoreGame");
+		panel<UIPanelNotifyOpen>("PanelNotifyOpen");
+		panel<UIPanelOption>("PanelOption");
+		panel<UIPanelQueryInvetory>("PanelQueryInvetory");
+		panel<UIPanelAdsReward>("PanelAdsReward");
+		panel<UIPanelTutorial>("PanelTutorial");
+		for (int i = 0; i < 14; i++) prefab<GEnemy>(string.Format("mob{0:00}@2x", i));
+		for (int i = 0; i < 10; i++) prefab<GEnemy>(string.Format("army{0:00}@2x", i));
+		Resources.RegisterPrefab("prefabs/offwith@2x", () =>
+		{
+			GameObject go = new GameObject("offwith@2x");
+			go.AddComponent<EasyMotion2D.SpriteAnimation>();
+			go.AddComponent<OnceAnimation>();
+			return go;
+		});
+		foreach (string blank in new string[] { "defencer@2x", "Heroattack00ef@2x", "dropitem_coin@2x", "dropitem_bread@2x" })
+		{
+			string name = blank;
+			Resources.RegisterPrefab("prefabs/" + name, () => new GameObject(name));
+		}
+	}
+
+	static T controller<T>() where T : MonoBehaviour
+	{
+		GameObject go = new GameObject("GameState");
+		go.tag = "GameState";
+		go.AddComponent<AudioSource>();
+		return go.AddComponent<T>();
+	}
+
+	static void build_room()
+	{
+		GameRoom room = controller<GameRoom>();
+		// The scene holds 8 panels; 1 to 7 start closed, 7 is the cash shop.
+		trim(ref room.m_panel, 8);
+		for (int i = 1; i < 8; i++) room.m_panel[i].gameObject.SetActive(false);
+		room.m_panel[7].gameObject.AddComponent<UIPanelCash>();
+		room.m_googleIABListener.AddComponent<GoogleIABEventListener>();
+		room.m_googleIABListener.SetActive(false);
+		trim(ref room.m_strAliceTitle, 9);
+		trim(ref room.m_strArmyTitle, 10);
+		trim(ref room.m_strHeadTitle, 4);
+	}
+
+	static void build_runs()
+	{
+		new GameObject("Player").AddComponent<GPlayer>();
+		controller<GameRuns>();
+	}
+
+	// The scene's array holds that many entries.
+	static void trim<T>(ref T[] array, int length) where T : Component
+	{
+		for (int i = length; i < array.Length; i++) UnityEngine.Object.DestroyImmediate(array[i].gameObject);
+		Array.Resize(ref array, length);
+	}
+
+	static void panel<T>(string name) where T : MonoBehaviour
+	{
+		Resources.RegisterPrefab("panel/" + name, () =>
+		{
+			GameObject go = new GameObject(name);
+			go.AddComponent<T>();
+			return go;
+		});
+	}
+
+	static void prefab<T>(string name) where T : MonoBehaviour
+	{
+		Resources.RegisterPrefab("prefabs/" + name, () =>
+		{
+			GameObject go = new GameObject(name);
+			go.AddComponent<T>();
+			return go;
+		});
+	}
+}
