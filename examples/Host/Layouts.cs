@@ -53,6 +53,7 @@ public static class Layouts
 		room.m_panel[7].gameObject.AddComponent<UIPanelCash>();
 		room.m_googleIABListener.AddComponent<GoogleIABEventListener>();
 		room.m_googleIABListener.SetActive(false);
+		room.m_loading.SetActive(false);
 		trim(ref room.m_strAliceTitle, 9);
 		trim(ref room.m_strArmyTitle, 10);
 		trim(ref room.m_strHeadTitle, 4);
@@ -61,7 +62,17 @@ public static class Layouts
 	static void build_runs()
 	{
 		new GameObject("Player").AddComponent<GPlayer>();
-		controller<GameRuns>();
+		GameRuns runs = controller<GameRuns>();
+		// Closed at the start: the end windows, the pause menu, the bread gauges (Start opens the
+		// current one), the damaged base models and the hero banner.
+		GameObject[] closed = { runs.m_objSuccess, runs.m_objFailed, runs.m_panels[1].gameObject,
+			runs.m_headquarter[1], runs.m_headquarter[2], runs.m_heroarrive.gameObject };
+		foreach (GameObject go in closed) go.SetActive(false);
+		for (int i = 0; i < 4; i++)
+		{
+			runs.m_gageBack[i].gameObject.SetActive(false);
+			runs.m_gageSlider[i].gameObject.SetActive(false);
+		}
 	}
 
 	// The scene's array holds that many entries.
