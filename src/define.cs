@@ -50,29 +50,29 @@ public class define
 
 	public static bool _appstarted = false;
 
-	// Progress. The values here are the starting kit that GameTitle.reset_gameinfo writes.
-	public static int _stageno = 0;
-	public static int _hard = 0;
-	public static int _coin = 0;
-	public static int _totalcoin = 0;
-	public static int _mhp = 100;
-	public static int _satk = 9;
-	public static int _gatk = 5;
-	public static float _recoveryhp = 2.5f;
-	public static int _prologue = 0;
-	public static int _isreview = 0;
-	public static int _ispurchase = 0;
-	public static int[] _selected_army = new int[5] { 1, 0, 0, 0, 0 };
-	public static int[] _selected_skill = new int[2] { 0, 0 };
+	// Progress and options, as read_information and read_option read them from the save; when
+	// nothing is saved they give the starting kit that GameTitle.reset_gameinfo writes.
+	public static int _stageno;
+	public static int _hard;
+	public static int _coin;
+	public static int _totalcoin;
+	public static int _mhp;
+	public static int _satk;
+	public static int _gatk;
+	public static float _recoveryhp;
+	public static int _prologue;
+	public static int _isreview;
+	public static int _ispurchase;
+	public static int[] _selected_army;
+	public static int[] _selected_skill;
 
-	static int[] m_alice_skillLv = new int[7] { 1, 1, 0, 0, 0, 0, 0 };
-	static int[] m_armyLv = new int[10] { 1, 0, 0, 0, 0, 0, 0, 0, 0, 0 };
-	static int[] m_headLv = new int[4] { 1, 0, 0, 0 };
-	static int[] m_alice_weapon_buy = new int[2] { 0, 0 };
+	static int[] m_alice_skillLv;
+	static int[] m_armyLv;
+	static int[] m_headLv;
+	static int[] m_alice_weapon_buy;
 
-	// Options.
-	public static bool _enablesound = true;
-	public static bool _enablemusic = true;
+	public static bool _enablesound;
+	public static bool _enablemusic;
 
 	// Store, ads and screen.
 	public static List<string> _arrProducts = new List<string>();

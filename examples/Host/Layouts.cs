@@ -13,15 +13,15 @@ public static class Layouts
 		Application.RegisterLevel("GameRoom", build_room);
 		Application.RegisterLevel("GameRuns", build_runs);
 
-		panel<UIPanelMessageBox>("PanelMessageBox");
-		panel<UIPanelMoreGame>("PanelMoreGame");
-		panel<UIPanelNotifyOpen>("PanelNotifyOpen");
-		panel<UIPanelOption>("PanelOption");
-		panel<UIPanelQueryInvetory>("PanelQueryInvetory");
-		panel<UIPanelAdsReward>("PanelAdsReward");
-		panel<UIPanelTutorial>("PanelTutorial");
-		for (int i = 0; i < 14; i++) prefab<GEnemy>(string.Format("mob{0:00}@2x", i));
-		for (int i = 0; i < 10; i++) prefab<GEnemy>(string.Format("army{0:00}@2x", i));
+		prefab<UIPanelMessageBox>("panel/PanelMessageBox");
+		prefab<UIPanelMoreGame>("panel/PanelMoreGame");
+		prefab<UIPanelNotifyOpen>("panel/PanelNotifyOpen");
+		prefab<UIPanelOption>("panel/PanelOption");
+		prefab<UIPanelQueryInvetory>("panel/PanelQueryInvetory");
+		prefab<UIPanelAdsReward>("panel/PanelAdsReward");
+		prefab<UIPanelTutorial>("panel/PanelTutorial");
+		for (int i = 0; i < 14; i++) prefab<GEnemy>(string.Format("prefabs/mob{0:00}@2x", i));
+		for (int i = 0; i < 10; i++) prefab<GEnemy>(string.Format("prefabs/army{0:00}@2x", i));
 		Resources.RegisterPrefab("prefabs/offwith@2x", () =>
 		{
 			GameObject go = new GameObject("offwith@2x");
@@ -82,21 +82,12 @@ public static class Layouts
 		Array.Resize(ref array, length);
 	}
 
-	static void panel<T>(string name) where T : MonoBehaviour
+	// A prefab of one object, named as its file, with that script.
+	static void prefab<T>(string path) where T : MonoBehaviour
 	{
-		Resources.RegisterPrefab("panel/" + name, () =>
+		Resources.RegisterPrefab(path, () =>
 		{
-			GameObject go = new GameObject(name);
-			go.AddComponent<T>();
-			return go;
-		});
-	}
-
-	static void prefab<T>(string name) where T : MonoBehaviour
-	{
-		Resources.RegisterPrefab("prefabs/" + name, () =>
-		{
-			GameObject go = new GameObject(name);
+			GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
 			go.AddComponent<T>();
 			return go;
 		});

@@ -31,7 +31,7 @@ namespace StaticData
 		{
 			foreach( string[] row in DataTable.load( "data/alice" ) )
 			{
-				iAlice data = DataTable.read_alice( row );
+				iAlice data = DataTable.read_alice<iAlice>( row );
 				switch( row[0] )
 				{
 				case "catt":	catt = data;	break;

@@ -4,24 +4,16 @@ using System.Collections.Generic;
 namespace StaticData
 {
 	/// <summary>
-	/// One soldier kind: AttackPoint[Lv-1] and HealthPoint[Lv-1] at level Lv, Cost[Lv-1] the price
-	/// of the next level.
+	/// One soldier kind: its Point list is the attack, AttackPoint[Lv-1] and HealthPoint[Lv-1] at
+	/// level Lv, Cost[Lv-1] the price of the next level.
 	/// </summary>
-	public class iArmy
+	public class iArmy : iAlice
 	{
-		public int normalMaxLv = 0;
-		public AntiHackInt UnlockWave = new AntiHackInt();
-		public AntiHackInt[] AttackPoint = null;
 		public AntiHackInt[] HealthPoint = null;
-		public AntiHackInt[] Cost = null;
 
-		// As iAlice: hard mode allows every level of the lists.
-		public int MaxLv
+		public AntiHackInt[] AttackPoint
 		{
-			get
-			{
-				return define._hard == 0 ? normalMaxLv : AttackPoint.Length;
-			}
+			get { return Point; }
 		}
 	}
 
@@ -44,19 +36,14 @@ namespace StaticData
 
 		public iArmy[] GetData = new iArmy[10];
 
-		// Columns Name, UnlockWave, MaxLv, Attack, Health, Cost.
+		// Columns Name, UnlockWave, MaxLv, Attack, Cost, Health.
 		ArmyData()
 		{
 			List<string[]> rows = DataTable.load( "data/army" );
 			for( int i=0; i<GetData.Length && i<rows.Count; ++i )
 			{
-				string[] row = rows[i];
-				iArmy data = new iArmy();
-				data.UnlockWave.Int	= DataTable.read_int( row[1] );
-				data.normalMaxLv	= DataTable.read_int( row[2] );
-				data.AttackPoint	= to_array( DataTable.read_list( row[3] ) );
-				data.HealthPoint	= to_array( DataTable.read_list( row[4] ) );
-				data.Cost			= to_array( DataTable.read_list( row[5] ) );
+				iArmy data = DataTable.read_alice<iArmy>( rows[i] );
+				data.HealthPoint = to_array( DataTable.read_list( rows[i][5] ) );
 				GetData[i] = data;
 			}
 		}

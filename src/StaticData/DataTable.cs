@@ -30,11 +30,6 @@ namespace StaticData
 			return rows;
 		}
 
-		public static int read_int( string cell )
-		{
-			return int.Parse( cell );
-		}
-
 		public static List<int> read_list( string cell )
 		{
 			List<int> list = new List<int>();
@@ -44,11 +39,11 @@ namespace StaticData
 		}
 
 		// Columns Name, UnlockWave, MaxLv, Point, Cost.
-		public static iAlice read_alice( string[] row )
+		public static T read_alice<T>( string[] row ) where T : iAlice, new()
 		{
-			iAlice data = new iAlice();
-			data.UnlockWave.Int	= read_int( row[1] );
-			data.normalMaxLv	= read_int( row[2] );
+			T data = new T();
+			data.UnlockWave.Int	= int.Parse( row[1] );
+			data.normalMaxLv	= int.Parse( row[2] );
 			data.Read( read_list( row[3] ), read_list( row[4] ) );
 			return data;
 		}

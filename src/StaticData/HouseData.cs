@@ -29,7 +29,7 @@ namespace StaticData
 		{
 			List<string[]> rows = DataTable.load( "data/house" );
 			for( int i=0; i<GetData.Length && i<rows.Count; ++i )
-				GetData[i] = DataTable.read_alice( rows[i] );
+				GetData[i] = DataTable.read_alice<iAlice>( rows[i] );
 		}
 	}
 }

@@ -137,7 +137,7 @@ namespace UnityEngine
 
 		static bool is_reference_type(Type t)
 		{
-			return typeof(Object).IsAssignableFrom(t) && (!t.IsAbstract || t == typeof(Texture) || t == typeof(Object));
+			return typeof(Object).IsAssignableFrom(t) && t != typeof(Object) && !t.IsAbstract;
 		}
 
 		static Object make_placeholder(MonoBehaviour owner, Type t, string name)
@@ -153,7 +153,6 @@ namespace UnityEngine
 				if (child.collider == null) child.AddComponent<Collider>();
 				return result;
 			}
-			if (t == typeof(Object)) return null;
 			Object asset = (Object)Activator.CreateInstance(t, true);
 			asset.name = name;
 			return asset;
@@ -335,10 +334,7 @@ namespace UnityEngine
 
 		static GameObject clone_tree(GameObject src, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
 		{
-			int depth = s_assetDepth;
-			s_assetDepth = 0;
 			GameObject dst = new GameObject(src.name);
-			s_assetDepth = depth;
 			dst.tag = src.tag;
 			dst.m_active = src.m_active;
 			dst.transform.localPosition = src.transform.localPosition;
