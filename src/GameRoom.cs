@@ -965,6 +965,7 @@ public class GameRoom : GameBasic {
 			}
 		}
 		else if(m_sbsel == 1) {
+			type_upgradepanel = Lv < StaticData.AliceData.Instance.cshot.MaxLv ? 1 : 4;
 			if(Lv < StaticData.AliceData.Instance.cshot.Point.Length) {
 				cost = StaticData.AliceData.Instance.cshot.Cost[Lv-1].Int;
 				optBefore2 = StaticData.AliceData.Instance.cshot.Point[Lv-1].Int;
@@ -972,6 +973,7 @@ public class GameRoom : GameBasic {
 			}
 		}
 		else if(m_sbsel == 2) {
+			type_upgradepanel = Lv < StaticData.AliceData.Instance.slash.MaxLv ? 1 : 4;
 			if(Lv < StaticData.AliceData.Instance.slash.Point.Length) {
 				cost = StaticData.AliceData.Instance.slash.Cost[Lv-1].Int;
 				optBefore2 = StaticData.AliceData.Instance.slash.Point[Lv-1].Int;
@@ -979,6 +981,7 @@ public class GameRoom : GameBasic {
 			}
 		}
 		else if(m_sbsel == 3) {
+			type_upgradepanel = Lv < StaticData.AliceData.Instance.mgun.MaxLv ? 1 : 4;
 			if(Lv < StaticData.AliceData.Instance.mgun.Point.Length) {
 				cost = StaticData.AliceData.Instance.mgun.Cost[Lv-1].Int;
 				optBefore2 = StaticData.AliceData.Instance.mgun.Point[Lv-1].Int;
@@ -998,6 +1001,7 @@ public class GameRoom : GameBasic {
 			}
 		}
 		else if(m_sbsel == 5) {
+			type_upgradepanel = Lv < StaticData.AliceData.Instance.hammer.MaxLv ? 1 : 4;
 			if(Lv < StaticData.AliceData.Instance.hammer.Point.Length) {
 				cost = StaticData.AliceData.Instance.hammer.Cost[Lv-1].Int;
 				optBefore2 = StaticData.AliceData.Instance.hammer.Point[Lv-1].Int;

@@ -355,7 +355,7 @@ public class GameRuns : GameBasic {
         for (int i = 1, j = num - 1; i < j; i++) {
             Monster mob  = new Monster();
             mob.idx      = int.Parse(ss[0, i]);
-            mob.name     = ss[1, 0];
+            mob.name     = ss[1, i];
             mob.movespeed= int.Parse(ss[2, i]);
             mob.range    = int.Parse(ss[3, i]);
             mob.delaytime= float.Parse(ss[4, i]);
@@ -381,7 +381,7 @@ public class GameRuns : GameBasic {
         for (int i = 1, j = num - 1; i < j; i++) {
             Monster mob  = new Monster();
             mob.idx      = int.Parse(ss[0, i]);
-            mob.name     = ss[1, 0];
+            mob.name     = ss[1, i];
             mob.movespeed= int.Parse(ss[2, i]);
             mob.range    = int.Parse(ss[3, i]);
             mob.delaytime= float.Parse(ss[4, i]);

@@ -40,6 +40,8 @@ public class UIPanelMoreGameContents : MonoBehaviour
 		{
 			WWW www = new WWW( url );
 			yield return www;
+			if( !string.IsNullOrEmpty( www.error ) )
+				yield break;
 			
 			www.LoadImageIntoTexture( (Texture2D)m_tex.mainTexture );
 

@@ -206,6 +206,7 @@ public class UIPanelOption : MonoBehaviour
 		define._isreview			= CloudVariables.isReview;
 		define._prologue			= CloudVariables.isPrologue;
 		define._hard				= CloudVariables.isHard;
+		GameRuns.m_regens.Clear();
 		define._mhp					= CloudVariables.mHP;
 		define._satk				= CloudVariables.sATK;
 		define._gatk				= CloudVariables.gATK;

@@ -47,6 +47,18 @@ public class RoomTests : GameTest
 		define.Instance.read_information();
 		Assert.Equal(2, define.get_alice_skillLv(0));
 		Assert.Equal(250, define._coin);
+
+		// A skill stops at its own max level, not Alice's.
+		StaticData.iAlice cshot = StaticData.AliceData.Instance.cshot;
+		int maxLv = cshot.normalMaxLv;
+		try
+		{
+			cshot.normalMaxLv = 2;
+			define.set_alice_skillLv(1, 2);
+			Click("butaliceitem1");
+			Assert.False(room.m_upgradeconfirm_button.gameObject.activeSelf);
+		}
+		finally { cshot.normalMaxLv = maxLv; }
 	}
 
 	[Fact]
@@ -144,6 +156,7 @@ public class RoomTests : GameTest
 	[Fact]
 	public void OptionPanelListsAchievementsAndRankingAndCloudSaveComesBackAfterARestart()
 	{
+		define._hard = 1;
 		Room(4, 700);
 		Click("m_btnOption");
 		TakeLog();
@@ -159,7 +172,9 @@ public class RoomTests : GameTest
 		Assert.Contains("m_label: Cloud Save Complete", Show());
 
 		Application.Restart();
+		define._hard = 0;
 		Room(0, 0);
+		GameRuns.m_regens.Add(new _Regen());
 		Click("m_btnOption");
 		Click("m_btnCloudLoad");
 		Click("m_BtnYes");
@@ -169,6 +184,9 @@ public class RoomTests : GameTest
 		Wait(2);
 		Assert.Equal("5  wave", State<GameRoom>().m_labelWave.text);
 		Assert.Equal(700, define._coin);
+		// The next battle reads the loaded difficulty's waves.
+		Assert.Equal(1, define._hard);
+		Assert.Empty(GameRuns.m_regens);
 	}
 
 	[Fact]
