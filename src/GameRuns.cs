@@ -205,12 +205,12 @@ public class GameRuns : GameBasic {
         {
             if ( m_regen.rushno[i] > 0 ) {
                 m_rushno.Add(m_regen.rushno[i]);
-                _Regen cts = new _Regen();
+                _Regen rush = new _Regen();
                 // Rush numbers count from 1, hence the -1 when indexing m_regens.
-                copy_regen(m_regens[m_regen.rushno[i] - 1], cts);
-                m_mobtotalcount += cts.arrays.Count;
-                if ( cts.boss > 0) m_mobtotalcount++;
-                cts = null;
+                copy_regen(m_regens[m_regen.rushno[i] - 1], rush);
+                m_mobtotalcount += rush.arrays.Count;
+                if ( rush.boss > 0) m_mobtotalcount++;
+                rush = null;
             }
         }
 
@@ -255,7 +255,7 @@ public class GameRuns : GameBasic {
         prepare_resources();
         AutoFade.Instance.stop_loading();
 
-        m_txtEnemyPer.text = string.Format("{0}%", (int)((float)m_mobkillcount / (float)m_mobtotalcount * 100));
+        m_txtEnemyPer.text = string.Format("{0}%", (int)((float)m_mobkillcount / m_mobtotalcount * 100));
         CheckTutorial();
         define.Instance.SubmitScreenRatio(m_cameras);
     }
@@ -349,10 +349,10 @@ public class GameRuns : GameBasic {
         if (mobs.Count > 0) return;
         TextAsset ta = Resources.Load("data/mob00") as TextAsset;
         string[,] ss = CSVReader.SplitCsvGrid(PushEncryptor.Decrypt(ta.text));
-        int num      = ss.GetUpperBound(1);
-        // Row 0 is the header. The loop stops before index num - 1, so the last two rows from
+        int lastRow  = ss.GetUpperBound(1);
+        // Row 0 is the header. The loop stops before index lastRow - 1, so the last two rows from
         // GetUpperBound are skipped as well.
-        for (int i = 1, j = num - 1; i < j; i++) {
+        for (int i = 1, j = lastRow - 1; i < j; i++) {
             Monster mob  = new Monster();
             mob.idx      = int.Parse(ss[0, i]);
             mob.name     = ss[1, i];
@@ -377,8 +377,8 @@ public class GameRuns : GameBasic {
         if (arms.Count > 0) return;
         TextAsset ta = Resources.Load("data/army00") as TextAsset;
         string[,] ss = CSVReader.SplitCsvGrid(PushEncryptor.Decrypt(ta.text));
-        int num      = ss.GetUpperBound(1);
-        for (int i = 1, j = num - 1; i < j; i++) {
+        int lastRow  = ss.GetUpperBound(1);
+        for (int i = 1, j = lastRow - 1; i < j; i++) {
             Monster mob  = new Monster();
             mob.idx      = int.Parse(ss[0, i]);
             mob.name     = ss[1, i];
@@ -402,40 +402,40 @@ public class GameRuns : GameBasic {
         string worldName = define._hard == 0 ? "data/world" : "data/world_hard";
         TextAsset ta = Resources.Load(worldName) as TextAsset;
         string[,] ss = CSVReader.SplitCsvGrid(PushEncryptor.Decrypt(ta.text));
-        int num      = ss.GetUpperBound(1);
-        for (int i = 1, j = num - 1; i < j; i++) {
-            _Regen sss = new _Regen();
-            string s1 = ss[1,i];
-            char[] chars = new char[] { '_' };
+        int lastRow  = ss.GetUpperBound(1);
+        for (int i = 1, j = lastRow - 1; i < j; i++) {
+            _Regen regen = new _Regen();
+            string kinds = ss[1,i];
+            char[] pairSeparator = new char[] { '_' };
             // Column 1 lists "kind=count" pairs joined by '_'. Each pair adds count copies of
             // kind. For example, "3=2_5=1" becomes [3, 3, 5].
-            string[] arS = s1.Split(chars, System.StringSplitOptions.RemoveEmptyEntries );
-            int num2 = arS.GetLength(0);
-            if ( num2 > 0 )
+            string[] pairs = kinds.Split(pairSeparator, System.StringSplitOptions.RemoveEmptyEntries );
+            int pairCount = pairs.Length;
+            if ( pairCount > 0 )
             {
-                char[] c2 = new char[] { '=' };
-                for ( int k = 0; k < num2; k++)
+                char[] countSeparator = new char[] { '=' };
+                for ( int k = 0; k < pairCount; k++)
                 {
-                    string[] arS2 = arS[k].Split(c2, System.StringSplitOptions.RemoveEmptyEntries);
-                    int c1 = int.Parse( arS2[0] );
-                    int n  = int.Parse( arS2[1] ) ;
-                    for ( int z = 0; z < n; z++ ) sss.arrays.Add( c1 );
+                    string[] pair = pairs[k].Split(countSeparator, System.StringSplitOptions.RemoveEmptyEntries);
+                    int kind = int.Parse( pair[0] );
+                    int count = int.Parse( pair[1] ) ;
+                    for ( int z = 0; z < count; z++ ) regen.arrays.Add( kind );
                 }
                 // The stage index is stored 0-based.
-                sss.idx       = int.Parse(ss[0,i]) - 1;
-                sss.boss      = int.Parse(ss[2,i]);
-                sss.chpup     = float.Parse(ss[3,i]);
-                sss.atkup     = float.Parse(ss[4,i]);
-                sss.rushno[0] = int.Parse(ss[5,i]);
-                sss.rushno[1] = int.Parse(ss[6,i]);
-                sss.rushno[2] = int.Parse(ss[7,i]);
-                sss.time      = float.Parse(ss[8,i]);
+                regen.idx       = int.Parse(ss[0,i]) - 1;
+                regen.boss      = int.Parse(ss[2,i]);
+                regen.chpup     = float.Parse(ss[3,i]);
+                regen.atkup     = float.Parse(ss[4,i]);
+                regen.rushno[0] = int.Parse(ss[5,i]);
+                regen.rushno[1] = int.Parse(ss[6,i]);
+                regen.rushno[2] = int.Parse(ss[7,i]);
+                regen.time      = float.Parse(ss[8,i]);
                 // totalcount keeps the original size, because arrays shrinks as enemies spawn. The
                 // boss and rush thresholds use this fixed size.
-                sss.totalcount= sss.arrays.Count;
-                regens.Add(sss);
+                regen.totalcount= regen.arrays.Count;
+                regens.Add(regen);
 
-                chars = null;
+                pairSeparator = null;
             }
         }
         ss = null;
@@ -452,15 +452,15 @@ public class GameRuns : GameBasic {
         Vector3 initpos = GPlayer.m_cameraLayer01.WorldToScreenPoint(_housepos);
         // The bar is drawn above the base's screen position. It scales from a 1067x640 layout to
         // the current screen size.
-        float hp_ratio = (float)m_housechp / (float)m_housemhp;
+        float hp_ratio = (float)m_housechp / m_housemhp;
         float hpheight = 7.5f;
         float hpwidth  = 56;
         float pos_y    = 168;
-        float yscale   = define.screenwidth / 1067f;
-        float yscale2  = define.screenheight / 640f;
-        float yy = define.screenheight - initpos.y - pos_y * yscale2;
-        define.Instance.DrawTextureWithTexCoords(GPlayer.m_texhp, initpos.x - hpwidth * yscale, yy - 1, (hpwidth * 2) * yscale, hpheight * yscale2, 0, 0, 54, 6);
-        define.Instance.DrawTextureWithTexCoords(GPlayer.m_texhp, initpos.x - (hpwidth - 1) * yscale, yy, ((hpwidth * 2) - 2) * hp_ratio * yscale, 6 * yscale2, 0, 6, 54 * hp_ratio, 6);
+        float xscale   = define.screenwidth / 1067f;
+        float yscale   = define.screenheight / 640f;
+        float yy = define.screenheight - initpos.y - pos_y * yscale;
+        define.Instance.DrawTextureWithTexCoords(GPlayer.m_texhp, initpos.x - hpwidth * xscale, yy - 1, (hpwidth * 2) * xscale, hpheight * yscale, 0, 0, 54, 6);
+        define.Instance.DrawTextureWithTexCoords(GPlayer.m_texhp, initpos.x - (hpwidth - 1) * xscale, yy, ((hpwidth * 2) - 2) * hp_ratio * xscale, 6 * yscale, 0, 6, 54 * hp_ratio, 6);
 
         if (AutoFade.Instance.m_didCheckLoading)
         {
@@ -471,7 +471,7 @@ public class GameRuns : GameBasic {
     void die_actor(GEnemy bd)
     {
         m_mobkillcount++;
-        m_txtEnemyPer.text = string.Format("{0}%", (int)((float)m_mobkillcount / (float)m_mobtotalcount * 100));
+        m_txtEnemyPer.text = string.Format("{0}%", (int)((float)m_mobkillcount / m_mobtotalcount * 100));
         if (m_panelTutorial != null)
         {
             StartCoroutine(m_panelTutorial.die_actor(bd, m_mobtotalcount));
@@ -584,8 +584,8 @@ public class GameRuns : GameBasic {
 	                // and the "ready" test below stays true.
 	                if ( m_timerCreateArmys[0,i] >= m_timerCreateArmys[1,i] ) m_timerCreateArmys[0,i] = m_timerCreateArmys[1,i];
 
-	                float hp_ratio = m_timerCreateArmys[0,i] / m_timerCreateArmys[1,i];
-	                m_sliderArmys[i].sliderValue = hp_ratio;
+	                float ratio = m_timerCreateArmys[0,i] / m_timerCreateArmys[1,i];
+	                m_sliderArmys[i].sliderValue = ratio;
 	            }
             }
             // Only one bread gauge is active at a time, the one for the current level. Any active
@@ -600,8 +600,8 @@ public class GameRuns : GameBasic {
                     m_cPointBreadTimer = 0;
                     m_labelBreadPoint.text = string.Format("{0}",m_cPointBread );
                 }
-                float hp_ratio = (float)m_cPointBread / (float)m_maxPointBread;
-                m_gageSlider[m_breadLv].sliderValue = hp_ratio;
+                float ratio = (float)m_cPointBread / m_maxPointBread;
+                m_gageSlider[m_breadLv].sliderValue = ratio;
             }
 
             // Kinds 4, 6, 7 and 9 are limited to one live unit at a time. The check looks for a
@@ -644,7 +644,7 @@ public class GameRuns : GameBasic {
                     // The boss spawns once, when the remaining count drops below 70% of the total.
                     // For example, with a total of 20 the threshold is 14, so the boss comes with
                     // the spawn that leaves 13.
-                    if (m_regen.arrays.Count < (int)((float)m_regen.totalcount * 0.7f) && m_regen.boss > 0) {
+                    if (m_regen.arrays.Count < (int)(m_regen.totalcount * 0.7f) && m_regen.boss > 0) {
                         create_enemy(m_regen.boss);
                         // boss is zeroed so the boss is not spawned again.
                         m_regen.boss = 0;
@@ -665,7 +665,7 @@ public class GameRuns : GameBasic {
                         // The next rush wave starts only when the current wave is fully spawned
                         // and fewer than 30% of its total are still alive. For example, with a
                         // total of 20, fewer than 6 must be alive.
-                        if ( mobs.Length < (int)((float)m_regen.totalcount * 0.3f) )
+                        if ( mobs.Length < (int)(m_regen.totalcount * 0.3f) )
                         {
                             m_regen = null;
                             m_regen = new _Regen();
@@ -890,12 +890,12 @@ public class GameRuns : GameBasic {
     {
         string name = string.Format("prefabs/army{0:00}@2x", kind);
         int[]  arPosY  = new int[] { 967, 977, 987 };
-        GameObject mob = find_charobj(name);
-        if (mob != null) {
+        GameObject army = find_charobj(name);
+        if (army != null) {
             // Army levels count from 1. A level below 1 is treated as 1 so the stat arrays are
             // indexed at 0.
             int lv = define.get_armyLv(kind); if (lv < 1) lv = 1;
-            GEnemy gem  = mob.GetComponent<GEnemy>();
+            GEnemy gem  = army.GetComponent<GEnemy>();
             gem.create_army(kind, m_enemycount++, new Vector2(60, arPosY[Random.Range(0, 3)]));
             gem.m_atk   = StaticData.ArmyData.Instance.GetData[kind].AttackPoint[lv-1].Int;
             gem.m_chp   = gem.m_mhp = StaticData.ArmyData.Instance.GetData[kind].HealthPoint[lv-1].Int;
@@ -928,8 +928,8 @@ public class GameRuns : GameBasic {
         
         // TrimStart removes any leading characters found in that set, not the prefix as a whole.
         // Digits are not in the set, so "butArmyCreate3" becomes "3".
-        string text = type.TrimStart("butArmyCreate".ToCharArray());
-        int n = int.Parse(text);
+        string sel = type.TrimStart("butArmyCreate".ToCharArray());
+        int n = int.Parse(sel);
         int r = define._selected_army[n] - 1;
 	    create_army(r,false);
 	    m_timerCreateArmys[0,n] = 0;
@@ -963,13 +963,13 @@ public class GameRuns : GameBasic {
     void set_gameclear()  // GPlayer..
     {
         m_bgm.Pause();
-        GameObject[] mobs = GameObject.FindGameObjectsWithTag("Army");
+        GameObject[] armys = GameObject.FindGameObjectsWithTag("Army");
         // With more than one army unit alive, they play their victory first. The player's clear is
         // then sent after 4 s from Update.
-        if ( mobs.Length > 1) 
+        if ( armys.Length > 1) 
         {
             m_cleartimer = 4;
-            foreach(GameObject go in mobs)
+            foreach(GameObject go in armys)
             {
                 go.SendMessage("set_victory", SendMessageOptions.DontRequireReceiver);
             }
@@ -1037,8 +1037,8 @@ public class GameRuns : GameBasic {
         m_sliderSkills[n].sliderValue = 0;
         NGUITools.SetActive(m_butSkills[n].gameObject,false); 
         n  = define._selected_skill[n] - 1;
-        GPlayer go = m_player.GetComponent<GPlayer>();
-        go.action_skill(n);
+        GPlayer player = m_player.GetComponent<GPlayer>();
+        player.action_skill(n);
     }
     
     void onClickStatePause(string type) {
@@ -1072,7 +1072,7 @@ public class GameRuns : GameBasic {
 	    // of the room.
 	    if ( define._stageno >= LAST_WAVE ) 
 	    {
-		    define._stageno = 59;
+		    define._stageno = LAST_WAVE - 1;
 		    define._coin += m_cTotalGold;
             define._totalcoin += m_cTotalGold;
 
