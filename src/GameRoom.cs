@@ -1,5 +1,5 @@
 using UnityEngine;
-using System.Threading;	using System.Collections.Generic;	
+using System.Collections.Generic;
 using System;
 using StaticData;
 
@@ -811,10 +811,11 @@ public class GameRoom : GameBasic {
 			
 			define._selected_army[no] = 0;
 			
-			int[] temp = new int[5], idx = { 0, 0 };
+			int[] temp = new int[5];
+			int count = 0;
 			for(int i = 0 ; i < 5 ; i++) {
 				if(define._selected_army[i] > 0) {
-					temp[idx[1]++] = define._selected_army[i];
+					temp[count++] = define._selected_army[i];
 				}
 			}
 			for(int i = 0 ; i < 5 ; i++) {
@@ -873,10 +874,11 @@ public class GameRoom : GameBasic {
 			
 			define._selected_skill[no] = 0;
 			
-			int[] temp = new int[2], idx = { 0, 0 };
+			int[] temp = new int[2];
+			int count = 0;
 			for(int i = 0 ; i < 2 ; i++) {
 				if(define._selected_skill[i] > 0) {
-					temp[idx[1]++] = define._selected_skill[i];
+					temp[count++] = define._selected_skill[i];
 				}
 			}
 			for(int i = 0 ; i < 2 ; i++) {
@@ -943,12 +945,11 @@ public class GameRoom : GameBasic {
 		string selectedpic = "alert_upgrade01@2x";
 		define.Instance.set_image_NGUIImageButton(m_upgradeconfirm_button, upgradepic, selectedpic);
 		
-		string strtitle = string.Empty;
+		string portrait = string.Empty;
 		int optBefore1 = 0, optAfter1 = 0, optBefore2 = 0, optAfter2 = 0, cost = 0;
 		int Lv = m_sbsel < 7 ? define.get_alice_skillLv(m_sbsel) : 0;
 		int optBefore3 = 0, optAfter3 = 0;
-		int type_upgradepanel = 1;
-		type_upgradepanel = Lv < StaticData.AliceData.Instance.catt.MaxLv ? 1 : 4;
+		int type_upgradepanel = Lv < StaticData.AliceData.Instance.catt.MaxLv ? 1 : 4;
 		if(m_sbsel < 7 && Lv < 1) {
 			Lv = 1;
 		}
@@ -1018,16 +1019,16 @@ public class GameRoom : GameBasic {
 		}
 		else if(m_sbsel == 7) {
 			type_upgradepanel = 6;
-			strtitle = "alice_skill09_1";
+			portrait = "alice_skill09_1";
 			if((define.get_alice_weapon_buy(0) == 100 && define._stageno < 29) || define.get_alice_weapon_buy(0) == 200) {
 				type_upgradepanel = 4;
 			}
 			
 			if(define.get_alice_weapon_buy(0) == 100 && define._stageno < 29) {
-				strtitle = "alice_skill11_0";
+				portrait = "alice_skill11_0";
 			}
 			else if(define.get_alice_weapon_buy(0) == 200 || (define.get_alice_weapon_buy(0) == 100 && define._stageno >= 29)) {
-				strtitle = "alice_skill11_1";
+				portrait = "alice_skill11_1";
 			}
 			
 			cost = define.get_alice_weapon_buy(0) == 0 ? StaticData.AliceData.Instance.weaponCost[0].Int : StaticData.AliceData.Instance.weaponCost[1].Int;
@@ -1039,16 +1040,16 @@ public class GameRoom : GameBasic {
 		}
 		else if(m_sbsel == 8) {
 			type_upgradepanel = 6;
-			strtitle = "alice_skill10_1";
+			portrait = "alice_skill10_1";
 			if((define.get_alice_weapon_buy(1) == 100 && define._stageno < 29) || define.get_alice_weapon_buy(1) == 200) {
 				type_upgradepanel = 4;
 			}
 			
 			if(define.get_alice_weapon_buy(1) == 100 && define._stageno < 29) {
-				strtitle = "alice_skill12_0";
+				portrait = "alice_skill12_0";
 			}
 			else if(define.get_alice_weapon_buy(1) == 200 || (define.get_alice_weapon_buy(1) == 100 && define._stageno >= 29)) {
-				strtitle = "alice_skill12_1";
+				portrait = "alice_skill12_1";
 			}
 			cost = define.get_alice_weapon_buy(1) == 0 ? StaticData.AliceData.Instance.weaponCost[0].Int : StaticData.AliceData.Instance.weaponCost[1].Int;
 			
@@ -1067,7 +1068,7 @@ public class GameRoom : GameBasic {
 		if(m_sbsel < 7)
 			set_upgradeconfirm_panel(type_upgradepanel, string.Format("alice_skill{0:00}_", m_sbsel)+(Lv > 0 ? 1 : 0), title, contents, optBefore1, optBefore2, optAfter1, optAfter2, define.get_alice_skillLv(m_sbsel), define.get_alice_skillLv(m_sbsel) + 1, cost, optBefore3, optAfter3);
 		else
-			set_upgradeconfirm_panel(type_upgradepanel, strtitle, title, contents, optBefore1, optBefore2, optAfter1, optAfter2, 0, 0, cost, optBefore3, optAfter3);
+			set_upgradeconfirm_panel(type_upgradepanel, portrait, title, contents, optBefore1, optBefore2, optAfter1, optAfter2, 0, 0, cost, optBefore3, optAfter3);
 	}
 	
 	void onClickArmyUpgrade(string type) {
@@ -1082,8 +1083,7 @@ public class GameRoom : GameBasic {
 		int Lv = define.get_armyLv(m_sbsel);
 		int optBefore3 = 0, optAfter3 = 0;
 		
-		int type_upgradepanel = 2;
-		type_upgradepanel = Lv < StaticData.ArmyData.Instance.GetData[m_sbsel].MaxLv ? 2 : 4;
+		int type_upgradepanel = Lv < StaticData.ArmyData.Instance.GetData[m_sbsel].MaxLv ? 2 : 4;
 		
 		int MaxLv = StaticData.ArmyData.Instance.GetData[m_sbsel].AttackPoint.Length;
 		if(MaxLv > 1 && Lv > 0 && Lv < MaxLv) {
@@ -1119,7 +1119,7 @@ public class GameRoom : GameBasic {
 		string upgradepic = "alert_upgrade00@2x";
 		string selectedpic = "alert_upgrade01@2x";
 		define.Instance.set_image_NGUIImageButton(m_upgradeconfirm_button, upgradepic, selectedpic);
-		string title = string.Empty;
+		string portrait = string.Empty;
 		int optBefore1 = 0, optBefore2 = 0, optAfter1 = 0, optAfter2 = 0, cost = 0;
 		int Lv = define.get_headLv(m_sbsel);
 		
@@ -1127,7 +1127,7 @@ public class GameRoom : GameBasic {
 		if(m_sbsel == 0) {
 			type_upgradepanel = Lv < StaticData.HouseData.Instance.GetData[0].MaxLv ? 5 : 4;
 			
-			title = "head_skill00_1";
+			portrait = "head_skill00_1";
 			if(Lv > 0 && Lv < StaticData.HouseData.Instance.GetData[0].Point.Length) {
 				cost = get_priceHouse(Lv-1);
 				optBefore1 = StaticData.HouseData.Instance.GetData[0].Point[Lv-1].Int;
@@ -1147,7 +1147,7 @@ public class GameRoom : GameBasic {
 			else if(Lv > 0 && stageno >= 7) {
 				type_upgradepanel = 1;
 			}
-			title = "head_skill01_1";
+			portrait = "head_skill01_1";
 			if(Lv < StaticData.HouseData.Instance.GetData[1].Point.Length) {
 				cost = StaticData.HouseData.Instance.GetData[1].Cost[Lv].Int;
 				optAfter2 = StaticData.HouseData.Instance.GetData[1].Point[Lv].Int;
@@ -1169,7 +1169,7 @@ public class GameRoom : GameBasic {
 			else if(Lv > 0 && stageno >= 21) {
 				type_upgradepanel = 1;
 			}
-			title = "head_skill02_1";
+			portrait = "head_skill02_1";
 			if(Lv < StaticData.HouseData.Instance.GetData[2].Point.Length) {
 				cost = get_pricecannon(Lv);
 				optAfter2 = StaticData.HouseData.Instance.GetData[2].Point[Lv].Int;
@@ -1180,7 +1180,7 @@ public class GameRoom : GameBasic {
 		}
 		else if(m_sbsel == 3) {
 			type_upgradepanel = Lv < 3 ? 7 : 4;
-			title = "head_skill03_1";
+			portrait = "head_skill03_1";
 			if(Lv > 0) {
 				cost = get_priceobn(Lv-1);
 			}
@@ -1189,10 +1189,10 @@ public class GameRoom : GameBasic {
 		define.Instance.set_collider(m_panel[6].gameObject, false);
 		define.Instance.set_active_collider(m_panel[5].gameObject, true);
 		
-		string hname = define.Instance.get_string(61+m_sbsel);
+		string title = define.Instance.get_string(61+m_sbsel);
 		string contents = define.Instance.get_string(36+m_sbsel);
 		
-		set_upgradeconfirm_panel(type_upgradepanel, title, hname, contents, optBefore1, optBefore2, optAfter1, optAfter2, Lv, Lv+1, cost, 0, 0);
+		set_upgradeconfirm_panel(type_upgradepanel, portrait, title, contents, optBefore1, optBefore2, optAfter1, optAfter2, Lv, Lv+1, cost, 0, 0);
 	}
 	
 	void upgradepanel_orign_set() {
@@ -1451,12 +1451,12 @@ public class GameRoom : GameBasic {
 	
 	
 	void onClickQueryInventory(GameObject go) {
-		GameObject gameObject = Instantiate(Resources.Load("panel/PanelQueryInvetory")) as GameObject;
-		gameObject.transform.parent = m_cameras[0].transform;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.transform.localPosition = new Vector3(0.0f, 0.0f, -300.0f);
+		GameObject panel = Instantiate(Resources.Load("panel/PanelQueryInvetory")) as GameObject;
+		panel.transform.parent = m_cameras[0].transform;
+		panel.transform.localScale = Vector3.one;
+		panel.transform.localPosition = new Vector3(0.0f, 0.0f, -300.0f);
 		
-		gameObject.SetActive(true);
+		panel.SetActive(true);
 		
 		m_BtnQueryInventory.SetActive(false);
 	}
