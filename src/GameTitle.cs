@@ -229,7 +229,7 @@ public class GameTitle : GameBasic
 
 		GameObject more = Instantiate( Resources.Load("panel/PanelMoreGame") ) as GameObject;
 		more.transform.parent = m_cameras[0].transform;
-		more.transform.localScale = new Vector3(1,1,1);
+		more.transform.localScale = Vector3.one;
 		more.transform.localPosition = new Vector3(0,0,-300);
 		more.SetActive(true);
 	}

@@ -54,7 +54,6 @@ public class LevelLoadFade : MonoBehaviour
 		o.guiTexture.texture = fadeTexture;
 		
 		LevelLoadFade f = (LevelLoadFade)o.GetComponent("LevelLoadFade");
-		f.DoFade( level, fadeLength, false );
 		f.StartCoroutine( f.DoFade( level, fadeLength, false ) );
 	}
 	
@@ -78,7 +77,6 @@ public class LevelLoadFade : MonoBehaviour
 		DontDestroyOnLoad(tex);
 		
 		LevelLoadFade f = (LevelLoadFade)o.GetComponent("LevelLoadFade");
-		f.DoFade( level, fadeLength, true );
 		f.StartCoroutine( f.DoFade( level, fadeLength, true ) );
 	}
 	

@@ -34,10 +34,9 @@ public class UIPanelAdsReward : MonoBehaviour
 		define._coin += reward;
 		define.Instance.save_information();
 
-		UILabel strCoin = m_strRewardNum[0];
 		string strReward = "+ " + reward;
 		m_strRewardNum[1].text = strReward;
-		strCoin.text = strReward;
+		m_strRewardNum[0].text = strReward;
 	}
 
 	void onClickExit( GameObject go )

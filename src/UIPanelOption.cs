@@ -224,14 +224,11 @@ public class UIPanelOption : MonoBehaviour
 		if( CloudVariables.isPurchase > 0 )
 			define._ispurchase		= CloudVariables.isPurchase;
 
-		int[] iArrayAliceStatusLv = new int[7];
-		int[] iArrayArmyLv = new int[10];
-		int[] iArrayHeadLv = new int[4];
 		define._selected_skill = define.Instance.ConvertStringToIntArray(',', strSkill);
 		define._selected_army = define.Instance.ConvertStringToIntArray(',', strArmy);
-		iArrayAliceStatusLv	= define.Instance.ConvertStringToIntArray(',', strSkillLv);
-		iArrayArmyLv		= define.Instance.ConvertStringToIntArray(',', strArmyLv);
-		iArrayHeadLv		= define.Instance.ConvertStringToIntArray(',', strHeadLv);
+		int[] iArrayAliceStatusLv	= define.Instance.ConvertStringToIntArray(',', strSkillLv);
+		int[] iArrayArmyLv		= define.Instance.ConvertStringToIntArray(',', strArmyLv);
+		int[] iArrayHeadLv		= define.Instance.ConvertStringToIntArray(',', strHeadLv);
 		for( int i=0; i<7; ++i )
 			define.set_alice_skillLv(i, iArrayAliceStatusLv[i]);
 		for( int i=0; i<10; ++i )
